@@ -719,7 +719,7 @@ namespace PrireTec.COM.Math.Optimization
 						solution = getMultiDimensionalInstance().nelderMead(extremumType,
 							getMultiDimensionalInitialPoint(), tolerance);
 					}
-					else if (isGlobal() && isDifferentiable())
+					else if (isGlobal() && !isDifferentiable())
 					{
 						// We have to use the GlobalAnnealing method with a fixed search radius.
 						methodUsed = "MultiDimensional.GlobalAnnealing";

@@ -21,7 +21,7 @@ namespace PrireTec.COM.Math.Optimization.SensitivityAnalysis
         /// percentageShifts is applied to initialParameters, and the result is a single function
         /// value.
         /// </summary>
-        double ScenarioAnalysis(SensitivityAnalysis.SensitivityAnalysisFunction instanceOfSensitivityAnalysisFunction, 
+        double ScenarioAnalysis(SensitivityAnalysisFunction instanceOfSensitivityAnalysisFunction, 
             double[] percentageShifts, double[] initialParameters);
     }
 }

@@ -80,8 +80,9 @@ namespace PrireTec.COM.Math.Optimization.SensitivityAnalysis {
 				for (i = 0; i < height; i++)
 					result[i] = new double[width];
 			    
-				// Variables other than the two selected ones stay at zero, not at x0.
+				// Variables other than the two selected ones keep their values in x0.
 				vector = new double[function.NVariables];
+				Array.Copy(x0, vector, vector.Length);
 				// Shifts are percentages of the absolute base value: x0 = -4 with 25 percent gives
 				// a step of 1. A zero base value gives no shift at all.
 				shift1 = percentShift1 * System.Math.Abs(x0[variableIndex1]) / 100.0;

@@ -77,13 +77,14 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
                     d1 = 2.0 * (b - a);
                     d2 = d1;
                     // Secant steps on the derivative using the two earlier points; a step is kept
-                    // only if it lands inside (a, b) and goes downhill (dx*d <= 0).
+                    // only if it lands inside (a, b) and heads toward the extreme
+                    // (extreme_type*dx*d <= 0).
                     if (dw != dx) d1 = (w - x) * dx / (dx - dw);
                     if (dv != dx) d2 = (v - x) * dx / (dx - dv);
                     u1 = x + d1;
                     u2 = x + d2;
-                    test_1 = ((a - u1) * (u1 - b) > 0) && (dx * d1 <= 0);
-                    test_2 = ((a - u2) * (u2 - b) > 0) && (dx * d2 <= 0);
+                    test_1 = ((a - u1) * (u1 - b) > 0) && (extreme_type * dx * d1 <= 0);
+                    test_2 = ((a - u2) * (u2 - b) > 0) && (extreme_type * dx * d2 <= 0);
                     olde = e;
                     e = d;
                     if (test_1 || test_2) {
@@ -94,20 +95,20 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
                         } else if (test_1) d = d1;
                         else d = d2;
                         // An interpolation step must be shorter than half the step before last,
-                        // else the routine falls back to bisection toward the downhill side.
+                        // else the routine falls back to bisection toward the extreme.
                         if (System.Math.Abs(d) <= System.Math.Abs(0.5 * olde)) {
                             u = x + d;
                             if (u - a < tol2 || b - u < tol2) d = s_sign(tol1, xm - x);
                         } else {
-                            if (dx >= 0) e = a - x; else e = b - x;
+                            if (extreme_type * dx >= 0) e = a - x; else e = b - x;
                             d = 0.5 * e;
                         }
                     } else {
-                        if (dx >= 0) e = a - x; else e = b - x;
+                        if (extreme_type * dx >= 0) e = a - x; else e = b - x;
                         d = 0.5 * e;
                     }
                 } else {
-                    if (dx >= 0) e = a - x; else e = b - x;
+                    if (extreme_type * dx >= 0) e = a - x; else e = b - x;
                     d = 0.5 * e;
                 }
 

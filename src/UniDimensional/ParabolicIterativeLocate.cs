@@ -23,7 +23,7 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
 			double vo = br.oldg;
 			double vu = br.g;
 			double u = 0.0;
-			// et is -1 for a minimum and 1 for a maximum; it flips the comparisons below.
+			// et is 1 for a minimum and -1 for a maximum; it flips the comparisons below.
 			double et = br.extremeType();
 			for (int iter = 1; iter <= maxiter; iter++) {
 				//-------------------------------------------------------------------
@@ -36,7 +36,7 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
 				if (den == 0.0) {
 					min = 0;
 
-					if (et == - 1.0)
+					if (et == 1.0)
 						min = System.Math.Min(vm, System.Math.Min(vo, vu));
 					else
 						min = System.Math.Max(vm, System.Math.Max(vo, vu));
