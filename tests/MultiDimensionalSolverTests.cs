@@ -1,0 +1,117 @@
+using System;
+using PrireTec.COM.Math.Optimization;
+using PrireTec.COM.Math.Optimization.MultiDimensional;
+using PrireTec.COM.Math.Optimization.UniDimensional;
+using Xunit;
+
+namespace Optimization.Tests
+{
+    public class MultiDimensionalSolverTests
+    {
+        private static void AssertPoint(double x, double y, double[] point, int precision)
+        {
+            Assert.Equal(2, point.Length);
+            Assert.Equal(x, point[0], precision);
+            Assert.Equal(y, point[1], precision);
+        }
+
+        [Fact]
+        public void NelderMeadFindsBothTypes()
+        {
+            MultiDimensionalSolver solver = new MultiDimensionalSolver(Functions.Bowl());
+            AssertPoint(1, -2, solver.NelderMead(ExtremumTypes.MINIMUM, new double[] { 0, 0 }, 1e-10), 4);
+            solver.SetFunction(Functions.Hill());
+            AssertPoint(1, -2, solver.NelderMead(ExtremumTypes.MAXIMUM, new double[] { 0, 0 }, 1e-10), 4);
+        }
+
+        [Fact]
+        public void PowellSearchesAlongTheDirections()
+        {
+            MultiDimensionalSolver solver = new MultiDimensionalSolver(Functions.Bowl());
+            double[] found = solver.Powell(ExtremumTypes.MINIMUM, new double[] { 0, 0 }, new double[,] { { 1, 0 }, { 0, 1 } },
+                new AccelBracketing(), new BrentLocate(), 0.01, 1.5, 1e-10, 100, 1e-10);
+            AssertPoint(1, -2, found, 4);
+        }
+
+        public static TheoryData<string> DerivMethods = new TheoryData<string>
+        {
+            "DerivSteepestDescent", "DerivFletcherPowell", "DerivBFGS", "DerivPolakRiviere", "DerivFletcherReeves"
+        };
+
+        private static double[] Deriv(string method, MultiDimensionalSolver solver, ExtremumTypes type)
+        {
+            object[] arguments = { type, new double[] { 0, 0 }, new AccelDerivBracketing(), new CubicDerivLocate(), 1e-5, 1.5, 1e-10, 300, 1e-12 };
+            return (double[])typeof(MultiDimensionalSolver).GetMethod(method).Invoke(solver, arguments);
+        }
+
+        [Theory]
+        [MemberData(nameof(DerivMethods))]
+        public void DerivMethodsFindBothTypes(string method)
+        {
+            MultiDimensionalSolver solver = new MultiDimensionalSolver(Functions.Bowl());
+            AssertPoint(1, -2, Deriv(method, solver, ExtremumTypes.MINIMUM), 4);
+            solver.SetFunction(Functions.Hill());
+            AssertPoint(1, -2, Deriv(method, solver, ExtremumTypes.MAXIMUM), 4);
+        }
+
+        [Fact]
+        public void DerivMethodsNeedAGradient()
+        {
+            MultiDimensionalSolver solver = new MultiDimensionalSolver(new VectorValues(2, x => x[0] * x[0] + x[1] * x[1]));
+            Assert.Throws<MultiDimensionalException>(() => solver.DerivBFGS(ExtremumTypes.MINIMUM, new double[] { 1, 1 },
+                new AccelDerivBracketing(), new CubicDerivLocate(), 1e-5, 1.5, 1e-10, 300, 1e-12));
+        }
+
+        [Fact]
+        public void LinearConstraintRosenStopsAtTheConstraints()
+        {
+            // (x-3)^2 + (y-3)^2 with x + y <= 4 (as -x - y >= -4), x >= 0 and y >= 0.
+            MultiDimensionalSolver solver = new MultiDimensionalSolver(Functions.Distance(3, 3));
+            double[] found = solver.LinearConstraintRosen(ExtremumTypes.MINIMUM, new double[] { 0, 0 },
+                new double[,] { { -1, -1 } }, new double[] { -4 }, new[] { 0, 1 }, new double[] { 0, 0 }, 1e-8);
+            AssertPoint(2, 2, found, 6);
+
+            // The maximum of -f with only x >= 2 binding.
+            solver.SetFunction(new WithGradient(2, x => -(x[0] * x[0]) - (x[1] - 1) * (x[1] - 1), x => new[] { -2 * x[0], -2 * (x[1] - 1) }));
+            found = solver.LinearConstraintRosen(ExtremumTypes.MAXIMUM, new double[] { 5, 5 }, null, null, new[] { 0 }, new double[] { 2 }, 1e-8);
+            AssertPoint(2, 1, found, 6);
+        }
+
+        [Fact]
+        public void LinearConstraintRosenRefusesAStartOutsideOrNoGradient()
+        {
+            MultiDimensionalSolver solver = new MultiDimensionalSolver(Functions.Distance(3, 3));
+            Assert.Throws<MultiDimensionalException>(() => solver.LinearConstraintRosen(ExtremumTypes.MINIMUM, new double[] { 3, 3 },
+                new double[,] { { -1, -1 } }, new double[] { -4 }, null, null, 1e-8));
+
+            solver.SetFunction(new VectorValues(2, x => x[0] + x[1]));
+            Assert.Throws<MultiDimensionalException>(() => solver.LinearConstraintRosen(ExtremumTypes.MINIMUM, new double[] { 1, 1 },
+                null, null, new[] { 0 }, new double[] { 0 }, 1e-8));
+        }
+
+        [Fact]
+        public void GlobalAnnealingWithTheSimplex()
+        {
+            MultiDimensionalSolver solver = new MultiDimensionalSolver(Functions.Bowl());
+            AssertPoint(1, -2, solver.GlobalAnnealing(ExtremumTypes.MINIMUM, new double[] { 5, 5 }, 50, 10, 3, 4, 1e-12, 200), 2);
+            solver.SetFunction(Functions.Hill());
+            AssertPoint(1, -2, solver.GlobalAnnealing(ExtremumTypes.MAXIMUM, new double[] { 5, 5 }, 50, 10, 3, 4, 1e-12, 200), 2);
+        }
+
+        public static TheoryData<string> AnnealingTypes = new TheoryData<string>
+        {
+            "STEEPEST_DESCENT", "FLETCHER_POWELL", "BFGS", "POLAK_RIVIERE", "FLETCHER_REEVES"
+        };
+
+        [Theory]
+        [MemberData(nameof(AnnealingTypes))]
+        public void GlobalAnnealingWithEachDerivativeMethod(string type)
+        {
+            AnnealingAlgorithmTypes algorithm = (AnnealingAlgorithmTypes)typeof(AnnealingAlgorithmTypes).GetField(type).GetValue(null);
+            MultiDimensionalSolver solver = new MultiDimensionalSolver(Functions.Hill());
+            double[] found = solver.GlobalAnnealing(ExtremumTypes.MAXIMUM, new double[] { 5, 5 }, 20, 10, 3,
+                new AccelDerivBracketing(), new CubicDerivLocate(), 1e-5, 1.5, 1e-10, 300, 1e-12, algorithm);
+            AssertPoint(1, -2, found, 4);
+        }
+    }
+}
