@@ -83,6 +83,12 @@ namespace Optimization.Tests
             return new WithDerivative(Math.Sin, Math.Cos);
         }
 
+        /// <summary>x^4 - 3x^2 + x: minima at -1.300840 and 1.130901, a maximum at 0.169938.</summary>
+        public static WithDerivative Quartic()
+        {
+            return new WithDerivative(x => x * x * x * x - 3 * x * x + x, x => 4 * x * x * x - 6 * x + 1);
+        }
+
         /// <summary>x sin x: on [0, 10] greatest near 7.9787, least at the end 10.</summary>
         public static WithDerivative XSinX()
         {

@@ -33,6 +33,10 @@ namespace Optimization.Tests
         {
             UniDimensionalSolver solver = Solver(new Values(x => (x + 3) * (x + 3)));
             Assert.Equal(-3, solver.SeekExtremeBidir(0, new AccelBracketing(), new BrentLocate(), 0.1, 2, 1e-10, 100), 6);
+
+            // Descent lies to the left of 0.1, so the bracket runs backwards.
+            solver.SetFunction(Functions.Quartic());
+            Assert.Equal(-1.300840, solver.SeekExtremeBidir(0.1, new AccelDerivBracketing(), new BrentDerivLocate(), 0.05, 1.6, 1e-9, 200), 5);
         }
 
         // The bracket AccelBracketing builds from 0 with 0.1 and 1.6 for -(x-2)^2+3 is
@@ -46,6 +50,13 @@ namespace Optimization.Tests
 
             solver.SetFunction(Functions.Sine());
             Assert.Equal(Math.PI / 2, solver.SeekExtremeValueUnidir(0, new AccelBracketing(), new BrentDerivLocate(), 0.1, 1.6, 1e-10, 100), 6);
+
+            // From 0 the quartic rises towards its maximum at 0.169938.
+            solver.SetFunction(Functions.Quartic());
+            Extremum maximum = solver.SeekExtremeUnidir(0, new ParabolicBracketing(), new BrentLocate(), 0.05, 1.6, 1e-9, 100);
+            Assert.Equal(Extremum.MAXIMUM, maximum.type);
+            Assert.Equal(0.169938, maximum.value_Renamed, 5);
+            Assert.Equal(0.169938, solver.SeekExtremeValueUnidir(0, new AccelBracketing(), new ParabolicIterativeLocate(), 0.05, 1.6, 1e-9, 200), 5);
         }
 
         [Fact]

@@ -73,7 +73,7 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
                 factor = bparam;
                 // Advance while the slope still points onward and the value has not turned back;
                 // either stop leaves the extreme between origin and the last point.
-                while (extreme_type * dcurr < 0 && extreme_type * (fcurr - fprev) <= 0) {
+                while (extreme_type * dcurr * step < 0 && extreme_type * (fcurr - fprev) <= 0) {
                     lastfactor = factor;
                     // prevfactor trails lastfactor by one bparam step; for bparam 2 after probes
                     // at 2 and 4, b sits at 2 and c at 4.

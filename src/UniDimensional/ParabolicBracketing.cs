@@ -67,11 +67,11 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
 		//  Parabolic extend
 		//
 		//  extreme_type describes the type of the extreme of the function:
-		//		extreme_type = -1 -- function has a minimum
-		//		extreme_type = 1 -- function has a maximum
+		//		extreme_type = 1 -- function has a minimum
+		//		extreme_type = -1 -- function has a maximum
 		//-------------------------------------------------------------------------------	
 		protected internal override Bracket extend(Bracket br, UniDimensionalFunction f, double bparam, int extreme_type) {
-			// extreme_type is -1 for a minimum and 1 for a maximum. The bracket must already head
+			// extreme_type is 1 for a minimum and -1 for a maximum. The bracket must already head
 			// towards the extreme, otherwise UniDimensionalException is thrown.
 			double num, den, u, min_num, fu, ua;
 			SafeFunction sf = new SafeFunction(f);
@@ -111,13 +111,10 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
 					den = (yo - yu) * (extreme_type * (vo - vm));
 					
 					//-------------------------------------------------------------------
-					u = yo - (yo - yu) * den - (yo - ym) * num;
-					
-					//-------------------------------------------------------------------
 					min_num = 2.0 * s_sign(System.Math.Max(System.Math.Abs(den - num), tiny), den - num);
 					
 					//-------------------------------------------------------------------
-					u /= min_num;
+					u = yo - ((yo - yu) * den - (yo - ym) * num) / min_num;
 					
 					//-------------------------------------------------------------------
 					if (System.Double.IsNaN(u)) {

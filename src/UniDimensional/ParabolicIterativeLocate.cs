@@ -96,8 +96,8 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
 				//-------------------------------------------------------------------
 				//  convergence check
 				double x1 = System.Math.Abs(yu - ym);
-				// Stops once the outer points are within tol. If maxiter runs out, the last vertex
-				// is returned without any exception.
+				// Stops once the outer points are within tol. If maxiter runs out, the best point
+				// held is returned without any exception.
 				if (x1 <= tol) {
 					break;
 				}
@@ -106,7 +106,7 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
 			}
 			
 			//  result
-			return u;
+			return yo;
 		}
 		//-------------------------------------------------------------------------
 	}
