@@ -113,5 +113,18 @@ namespace Optimization.Tests
                 new AccelDerivBracketing(), new CubicDerivLocate(), 1e-5, 1.5, 1e-10, 300, 1e-12, algorithm);
             AssertPoint(1, -2, found, 4);
         }
+
+        // (x^2-4)^2/4 + (y-1)^2 + x/2: global minimum near (-2.0602, 1), a local one near (1.9343, 1).
+        // A hot step must never hand back a point worse than the plain method reaches.
+        [Fact]
+        public void GlobalAnnealingKeepsTheGlobalWell()
+        {
+            MultiDimensionalSolver solver = new MultiDimensionalSolver(new WithGradient(2,
+                x => (x[0] * x[0] - 4) * (x[0] * x[0] - 4) / 4 + (x[1] - 1) * (x[1] - 1) + x[0] / 2,
+                x => new[] { x[0] * (x[0] * x[0] - 4) + 0.5, 2 * (x[1] - 1) }));
+            for (int run = 0; run < 16; run++)
+                AssertPoint(-2.0602, 1, solver.GlobalAnnealing(ExtremumTypes.MINIMUM, new double[] { -1.5, 0 }, 100, 10, 3,
+                    new AccelDerivBracketing(), new BrentDerivLocate(), 0.01, 1.6, 1e-9, 200, 1e-10, AnnealingAlgorithmTypes.FLETCHER_POWELL), 3);
+        }
     }
 }

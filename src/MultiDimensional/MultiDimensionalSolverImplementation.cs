@@ -164,8 +164,9 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
             /// direction: minus the gradient (steepest descent), a conjugate gradient (Fletcher-Reeves,
             /// Polak-Ribiere), or minus an inverse-Hessian estimate times the gradient, updated by
             /// Davidon-Fletcher-Powell or BFGS from the identity. A direction that does not descend
-            /// restarts from minus the gradient. Above temperature 0 the start point first takes a
-            /// random step of up to the temperature in each coordinate.
+            /// restarts from minus the gradient. Above temperature 0 the method runs at temperature 0
+            /// both from x and from x moved by a random step of up to the temperature in each
+            /// coordinate; the moved run's result is returned only where its m * f is no worse.
             /// </summary>
             private double[] derivMethod(AnnealingAlgorithmTypes algorithm, ExtremumTypes extremumType, double[] x, BracketingAlgorithm br_alg,
                                          LocateAlgorithm loc_alg, double mindist, double bparam, double tol,
@@ -182,6 +183,13 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                 double[] p = new double[N];
                 for (i = 0; i <= N - 1; i++)
                     p[i] = x[i] + temperature * (2.0 * myRandomGenerator.NextDouble() - 1.0);
+
+                if (temperature > 0.0)
+                {
+                    double[] rx = coldDerivMethod(algorithm, extremumType, x, br_alg, loc_alg, mindist, bparam, tol, maxiter, ftol);
+                    double[] rp = coldDerivMethod(algorithm, extremumType, p, br_alg, loc_alg, mindist, bparam, tol, maxiter, ftol);
+                    return m * f.GetValueAtVector(rp) <= m * f.GetValueAtVector(rx) ? rp : rx;
+                }
 
                 double fp = m * f.GetValueAtVector(p);
                 double[] g = selectedGradient(m, gf, p, N);
@@ -264,6 +272,22 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                     p = rs;
                     fp = frs;
                     g = grs;
+                }
+            }
+
+            /// <summary>
+            /// derivMethod at temperature 0, or its partial point where it meets its iteration bound.
+            /// </summary>
+            private double[] coldDerivMethod(AnnealingAlgorithmTypes algorithm, ExtremumTypes extremumType, double[] x, BracketingAlgorithm br_alg,
+                                             LocateAlgorithm loc_alg, double mindist, double bparam, double tol, int maxiter, double ftol)
+            {
+                try
+                {
+                    return derivMethod(algorithm, extremumType, x, br_alg, loc_alg, mindist, bparam, tol, maxiter, ftol, 0.0);
+                }
+                catch (TooManyMultiDimensionalIterationsException exceptie_deriv)
+                {
+                    return exceptie_deriv.PartialResultArray;
                 }
             }
 
