@@ -114,6 +114,18 @@ namespace Optimization.Tests
             AssertPoint(1, -2, found, 4);
         }
 
+        // One annealing step runs at temperature 0; where it meets its iteration bound, its partial point is the answer.
+        [Fact]
+        public void GlobalAnnealingKeepsTheColdStepsPartialPoint()
+        {
+            MultiDimensionalSolver solver = new MultiDimensionalSolver(Functions.Bowl());
+            TooManyMultiDimensionalIterationsException bound = Assert.Throws<TooManyMultiDimensionalIterationsException>(() =>
+                solver.DerivSteepestDescent(ExtremumTypes.MINIMUM, new double[] { 5, 5 }, new AccelDerivBracketing(), new BrentDerivLocate(), 0.01, 1.6, 1e-9, 6, 1e-12));
+            double[] found = solver.GlobalAnnealing(ExtremumTypes.MINIMUM, new double[] { 5, 5 }, 1, 10, 3,
+                new AccelDerivBracketing(), new BrentDerivLocate(), 0.01, 1.6, 1e-9, 6, 1e-12, AnnealingAlgorithmTypes.STEEPEST_DESCENT);
+            Assert.Equal(bound.PartialResultArray, found);
+        }
+
         // (x^2-4)^2/4 + (y-1)^2 + x/2: global minimum near (-2.0602, 1), a local one near (1.9343, 1).
         // A hot step must never hand back a point worse than the plain method reaches.
         [Fact]

@@ -850,8 +850,10 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                             pp = derivFletcherReeves(extremumType, p, br_alg, loc_alg, mindist, bparam, tol, maxiter, ftol, t);
 
                     }
-                    catch (TooManyMultiDimensionalIterationsException)
+                    catch (TooManyMultiDimensionalIterationsException exceptie_deriv)
                     {
+                        // Only the step at t = 0 can meet its iteration bound; its partial point stands.
+                        pp = exceptie_deriv.PartialResultArray;
                     }
 
                     for (int j = 0; j <= N - 1; j++)
