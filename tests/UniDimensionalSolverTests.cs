@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using PrireTec.COM.Math.Optimization;
 using PrireTec.COM.Math.Optimization.UniDimensional;
 using Xunit;
@@ -14,6 +15,14 @@ namespace Optimization.Tests
             return solver;
         }
 
+        // A search that used to hang runs on its own thread, so a hang fails the test, not the run.
+        private static double Finishes(Func<double> search)
+        {
+            Task<double> task = Task.Factory.StartNew(search, TaskCreationOptions.LongRunning);
+            Assert.True(task.Wait(5000), "the search does not finish");
+            return task.Result;
+        }
+
         [Fact]
         public void SeekExtremeUnidirReportsTheBracketsTypeAndPoint()
         {
@@ -26,6 +35,16 @@ namespace Optimization.Tests
             Extremum maximum = solver.SeekExtremeUnidir(0, new AccelBracketing(), new BrentLocate(), 0.1, 2, 1e-10, 100);
             Assert.Equal(Extremum.MAXIMUM, maximum.type);
             Assert.Equal(2, solver.SeekExtremeValueUnidir(0, new AccelBracketing(), new BrentLocate(), 0.1, 2, 1e-10, 100), 6);
+
+            // An expansion factor above 3 keeps the bracket's points in order.
+            solver.SetFunction(new Values(x => (x - 30) * (x - 30)));
+            Assert.Equal(30, solver.SeekExtremeValueUnidir(0, new AccelBracketing(), new BrentLocate(), 1, 5, 1e-10, 100), 6);
+
+            // A probe that cannot leave 0, or a flat function, gives no bracket: the point is infinite.
+            Assert.Equal(double.PositiveInfinity, Finishes(() => solver.SeekExtremeValueUnidir(0, new AccelBracketing(), new BrentLocate(), 0, 2, 1e-10, 100)));
+            solver.SetFunction(new WithDerivative(x => 5, x => 0));
+            Assert.Equal(double.PositiveInfinity, Finishes(() => solver.SeekExtremeValueUnidir(1, new ParabolicBracketing(), new BrentLocate(), -1, 2, 1e-10, 100)));
+            Assert.Equal(double.PositiveInfinity, Finishes(() => solver.SeekExtremeValueUnidir(1, new AccelDerivBracketing(), new BrentDerivLocate(), -1, 2, 1e-10, 100)));
         }
 
         [Fact]
@@ -37,6 +56,12 @@ namespace Optimization.Tests
             // Descent lies to the left of 0.1, so the bracket runs backwards.
             solver.SetFunction(Functions.Quartic());
             Assert.Equal(-1.300840, solver.SeekExtremeBidir(0.1, new AccelDerivBracketing(), new BrentDerivLocate(), 0.05, 1.6, 1e-9, 200), 5);
+
+            // LinearLocate stops on either width: around 0, and on a bracket already narrower than tol.
+            solver.SetFunction(new Values(x => x * x + 1));
+            Assert.Equal(0, solver.SeekExtremeBidir(1, new AccelBracketing(), new LinearLocate(), 0.5, 2, 1e-8, 200), 6);
+            solver.SetFunction(new Values(x => (x - 2) * (x - 2)));
+            Assert.Equal(2, solver.SeekExtremeBidir(1, new AccelBracketing(), new LinearLocate(), 0.5, 2, 10, 200), 6);
         }
 
         // The bracket AccelBracketing builds from 0 with 0.1 and 1.6 for -(x-2)^2+3 is
@@ -57,6 +82,8 @@ namespace Optimization.Tests
             Assert.Equal(Extremum.MAXIMUM, maximum.type);
             Assert.Equal(0.169938, maximum.value_Renamed, 5);
             Assert.Equal(0.169938, solver.SeekExtremeValueUnidir(0, new AccelBracketing(), new ParabolicIterativeLocate(), 0.05, 1.6, 1e-9, 200), 5);
+            // Backwards from 2 the bracket is [0.8, -0.4, -2.8], around the minimum at -1.300840.
+            Assert.Equal(-1.300840, solver.SeekExtremeValueUnidir(2, new AccelBracketing(), new ParabolicIterativeLocate(), -0.1, 2, 1e-9, 200), 5);
         }
 
         [Fact]

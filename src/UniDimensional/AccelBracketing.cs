@@ -12,15 +12,17 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
             double next = 0.0;
             do {
                 // A mindist too small to change x (including zero) is replaced by a relative step
-                // of abs(x)/1.0e14; for x = 0 this is still zero, so only the doubling can move
-                // the probe.
+                // of abs(x)/1.0e14, which the doubling below then grows; for x = 0 this is still
+                // zero.
                 if (x + mindist == x) {
-                    if (mindist >= 0) next = x + System.Math.Abs(x) / 1.0e14;
-                    else next = x - System.Math.Abs(x) / 1.0e14;
-                } else next = x + mindist;
+                    if (mindist >= 0) mindist = System.Math.Abs(x) / 1.0e14;
+                    else mindist = -System.Math.Abs(x) / 1.0e14;
+                }
+                next = x + mindist;
                 br.voldg = safe.f(x);
-                // Overflowed probe: no bracket can be built, so the caller receives null.
-                if (next == double.PositiveInfinity) return null;
+                // A probe that cannot leave x, or that overflows: no bracket can be built, so the
+                // caller receives null.
+                if (next == x || double.IsInfinity(next)) return null;
                 br.oldg = safe.f(next);
                 // Equal values give no direction; doubling the distance retries until they differ.
                 // For mindist 0.5 the probes are x+0.5, x+1, x+2.
@@ -36,7 +38,8 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
             double step = br.b - br.a;
             double origin = br.a;
             // With bparam 2 and a=0, b=1 the third point is at 2, the next at 3, then 6, 12,
-            // growing geometrically.
+            // growing geometrically; past bparam 2 the fourth point is at bparam + 1, so the
+            // points stay in order.
             double point = origin + bparam * step;
 
             // the bracket is kept in units of step relative to origin
@@ -47,7 +50,7 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
             // The pair must already move toward the requested extreme, otherwise the expansion
             // would run away from it.
             if ((br.oldg - br.voldg) * extreme_type < 0) {
-                double factor = 3.0;
+                double factor = System.Math.Max(3.0, bparam + 1.0);
                 // Expansion stops once the newest value turns back, so a, b, c then enclose the
                 // extreme.
                 while ((br.g - br.oldg) * extreme_type <= 0) {
@@ -57,8 +60,8 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
                     point = origin + factor * step;
                     br.voldg = br.oldg;
                     br.oldg = br.g;
-                    // Only positive overflow is checked; the bracket is dropped with null.
-                    if (point == double.PositiveInfinity) return null;
+                    // Overflow either way drops the bracket with null.
+                    if (double.IsInfinity(point)) return null;
                     br.g = safe.f(point);
                     factor *= bparam;
                 }

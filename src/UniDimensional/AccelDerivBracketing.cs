@@ -26,7 +26,7 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
 
             while (true) {
                 next = x + step;
-                if (next == double.PositiveInfinity) return null;
+                if (double.IsInfinity(next)) return null;
                 fnext = safe.f(next);
                 dnext = safe.fd(next);
                 // Descent direction is taken from the derivative at x, falling back to the
@@ -38,8 +38,9 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
                 else {
                     // flat derivative at both points: enlarge the step
                     step *= 3;
-                    // Both derivatives are zero; the step triples and the probe is retried, which
-                    // never ends if the function stays flat.
+                    // Both derivatives are zero; the step triples and the probe is retried until it
+                    // overflows. A zero step cannot grow, so no bracket is built.
+                    if (step == 0) return null;
                     continue;
                 }
                 // Identical huge values carry no information, so the step grows; a rise beyond 100
@@ -80,7 +81,7 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
                     prevfactor = factor / bparam;
                     point = origin + factor * step;
                     fprev = fcurr;
-                    if (point == double.PositiveInfinity) return null;
+                    if (double.IsInfinity(point)) return null;
                     fcurr = safe.f(point);
                     dcurr = safe.fd(point);
                     factor *= bparam;

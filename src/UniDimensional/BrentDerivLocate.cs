@@ -52,17 +52,15 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
             w = x0;
             x = x0;
 
-            // Evaluation errors are swallowed, leaving the NaN starts in place.
-            try {
-                double fold = f.GetValueAt(x);
-                fx = fold;
-                fv = fold;
-                fw = fold;
-                double dold = derivative.GetDerivativeAt(x);
-                dx = dold;
-                dv = dold;
-                dw = dold;
-            } catch (Exception) { }
+            // Evaluation errors are passed on to the caller.
+            double fold = f.GetValueAt(x);
+            fx = fold;
+            fv = fold;
+            fw = fold;
+            double dold = derivative.GetDerivativeAt(x);
+            dx = dold;
+            dv = dold;
+            dw = dold;
 
             for (iter = 1; iter <= maxiter; iter++) {
                 xm = (a + b) * 0.5;
@@ -114,24 +112,18 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
 
                 if (System.Math.Abs(d) >= tol1) {
                     u = x + d;
-                    try {
-                        fu = f.GetValueAt(u);
-                    } catch (Exception) { }
+                    fu = f.GetValueAt(u);
                 } else {
                     // Steps below tol1 are pushed to tol1; if even that small move is worse, x is
                     // taken as the answer.
                     u = x + s_sign(tol1, d);
-                    try {
-                        fu = f.GetValueAt(u);
-                    } catch (Exception) { }
+                    fu = f.GetValueAt(u);
                     if ((extreme_type) * (fu - fx) > 0) {
                         return x;
                     }
                 }
 
-                try {
-                    du = derivative.GetDerivativeAt(u);
-                } catch (Exception) { }
+                du = derivative.GetDerivativeAt(u);
                 // extreme_type turns comparisons so the same logic finds a maximum; a better point
                 // becomes x and the interval shrinks to its side.
                 if (((extreme_type) * (fu - fx)) <= 0) {
@@ -163,8 +155,8 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
                     }
                 }
             }
-            // The exception carries 0.0, not the last x.
-            throw new TooManyUniDimensionalIterationsException(0.0);
+            // The exception carries the last best point.
+            throw new TooManyUniDimensionalIterationsException(x);
         }
     }
 }

@@ -39,11 +39,8 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional
 			// initialize locals
 
 			double x = 0.0;			// abscissa of the latest evaluation
-			// If f throws at b, y_x stays NaN; every comparison with NaN is false, so no probe can
-			// ever replace b.
-			double y_x = double.NaN;		// value returned by f at the current best point b
-			try {y_x = f.GetValueAt(b);}
-			catch(System.Exception){}
+			// If f throws at b, or gives NaN there, InvalidUniDimensionalFunctionException is thrown.
+			double y_x = new SafeFunction(f).f(b);		// value returned by f at the current best point b
 
 			// Multiplying differences by this sign lets one "< 0" test serve both minima and
 			// maxima.
@@ -54,16 +51,16 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional
 			double y_x1 = double.NaN;	// value returned by f(x)
 			int i = 1;			        // iteration counter     
 
-			// Continues while either the relative or the absolute width is still too large, so
-			// both tolerances must be met before stopping.
-			while((System.Math.Abs(c-a)-eps*System.Math.Abs(b)>0.0 || System.Math.Abs(c-a)>tol) && i<=maxiter)
+			// Continues while both the relative and the absolute width are still too large, so
+			// meeting either tolerance stops the search, also for a bracket around zero.
+			while((System.Math.Abs(c-a)-eps*System.Math.Abs(b)>0.0 && System.Math.Abs(c-a)>tol) && i<=maxiter)
 			{
 				// Probes the larger of the two sub-intervals so it shrinks fastest.
 				if((System.Math.Abs(b-a)>System.Math.Abs(c-b)))
 				{
-					// 0.38197 is 1 - 0.61803, the golden-section fraction; e.g. a=0, b=1 gives the
-					// probe x=0.38197.
-					x = a+0.38197*(b-a);
+					// 0.38197 is 1 - 0.61803, the golden-section fraction, measured from b; e.g.
+					// a=0, b=1 gives the probe x=0.61803.
+					x = b-0.38197*(b-a);
 					try {y_x1 = f.GetValueAt(x);}
 					catch(System.Exception){}
 					// A better probe becomes the new b and the old b becomes the outer bound;
@@ -83,10 +80,9 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional
 				i++;
 			}
 
-			// Returns the last probed abscissa, not necessarily b, the best point kept.
-			if(i>maxiter) throw new TooManyUniDimensionalIterationsException(x);
-			// With maxiter below 1 the loop never runs and 0.0 is returned.
-			return(x);
+			// Returns b, the best point kept, also when the loop never runs.
+			if(i>maxiter) throw new TooManyUniDimensionalIterationsException(b);
+			return(b);
 		}
 	}
 }

@@ -23,27 +23,26 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
 			double dif = 0.0;
 			do {
 				// A step too small to change x is replaced by a relative step of |x|/1e14 in the
-				// sign of mindist. At x = 0 that step is zero as well, so dif equals x.
+				// sign of mindist, which the doubling below then grows. At x = 0 that step is zero
+				// as well, so dif equals x.
 				if (x + mindist == x) {
 					//-------------------------------------------------------------------
 					if (mindist >= 0.0) {
-						dif = x + (System.Math.Abs(x) / 1.0E+14);
+						mindist = System.Math.Abs(x) / 1.0E+14;
 					}
 					else {
-						dif = x - (System.Math.Abs(x) / 1.0E+14);
+						mindist = -(System.Math.Abs(x) / 1.0E+14);
 					}
 				}
-				else {
-					dif = x + mindist;
-				}
+				dif = x + mindist;
 				
 				//-------------------------------------------------------------------
 				br.voldg = sf.f(x);
 				
 				//-------------------------------------------------------------------
-				if (dif == double.PositiveInfinity) {
-					// Overflow of the probe point means no bracket can be built; callers get null
-					// rather than an exception.
+				if (dif == x || System.Double.IsInfinity(dif)) {
+					// A probe point that cannot leave x, or that overflows, means no bracket can be
+					// built; callers get null rather than an exception.
 					return null;
 				}
 				

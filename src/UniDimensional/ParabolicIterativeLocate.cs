@@ -56,7 +56,8 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional {
 				double g = sf.f(u);
 				
 				//-------------------------------------------------------------------
-				if (u <= yo) {
+				// u on the side of ym; the bracket may run backwards, so the side is read along it.
+				if ((u - yo) * (yu - ym) <= 0.0) {
 					//-------------------------------------------------------------------
 					if (et * (g - vo) >= 0.0) {
 						//-------------------------------------------------------------------
