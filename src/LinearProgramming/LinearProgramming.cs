@@ -286,9 +286,8 @@ namespace PrireTec.COM.Math.Optimization.LinearProgramming
 
 				for (int i = 0; i < inequalityConstraints.Length; i++)
 				{
-					// Adds the deviation at column shifts.Length + 1, one past the column N used
-					// elsewhere as the free term when shifts.Length equals N.
-					inequalityConstraints[i][shifts.Length + 1] = inequalityConstraints[i][shifts.Length + 1] + inequalityDeviations[i];
+					// Adds the deviation to the free term, at column shifts.Length when it equals N.
+					inequalityConstraints[i][shifts.Length] = inequalityConstraints[i][shifts.Length] + inequalityDeviations[i];
 				}
 
 				double[] equalityDeviations = new double[equalityConstraints.Length];
@@ -303,7 +302,7 @@ namespace PrireTec.COM.Math.Optimization.LinearProgramming
                                         
 				for (int i = 0; i < equalityConstraints.Length; i++)
 				{
-					equalityConstraints[i][shifts.Length + 1] = equalityConstraints[i][shifts.Length + 1] + equalityDeviations[i];
+					equalityConstraints[i][shifts.Length] = equalityConstraints[i][shifts.Length] + equalityDeviations[i];
 				}
 
 				double[] sensitivityArray = new double[shifts.Length];
