@@ -26,12 +26,12 @@ namespace Optimization.Tests
         }
 
         [Fact]
-        public void AThrowingFunctionGivesZeroOrAnUntouchedGrid()
+        public void AThrowingFunctionsErrorReachesTheCaller()
         {
             Scenario f = new Scenario(2, x => { throw new InvalidOperationException(); });
             SensitivityAnalysis analysis = new SensitivityAnalysis();
-            Assert.Equal(0, analysis.ScenarioAnalysis(f, new double[] { 10, 10 }, new double[] { 1, 1 }));
-            Assert.Equal(new double[2, 2], analysis.EvaluateGrid(f, 2, 2, 0, 0, 0, 1, 10, 10, new double[] { 1, 1 }));
+            Assert.Throws<InvalidOperationException>(() => analysis.ScenarioAnalysis(f, new double[] { 10, 10 }, new double[] { 1, 1 }));
+            Assert.Throws<InvalidOperationException>(() => analysis.EvaluateGrid(f, 2, 2, 0, 0, 0, 1, 10, 10, new double[] { 1, 1 }));
         }
     }
 }

@@ -87,18 +87,15 @@ namespace PrireTec.COM.Math.Optimization.SensitivityAnalysis {
 				// a step of 1. A zero base value gives no shift at all.
 				shift1 = percentShift1 * System.Math.Abs(x0[variableIndex1]) / 100.0;
 				shift2 = percentShift2 * System.Math.Abs(x0[variableIndex2]) / 100.0;
-				try {
-					for (int height_var = 0; height_var <= height - 1; height_var++) {
-						// Row i sits (i - middleIndex1) steps from x0, so the middle index maps to
-						// the unshifted value.
-						vector[variableIndex1] = x0[variableIndex1] + (height_var - middleIndex1) * shift1;
-						for (int width_var = 0; width_var <= width - 1; width_var++) {
-							vector[variableIndex2] = x0[variableIndex2] + (width_var - middleIndex2) * shift2;
-							result[height_var][width_var] = function.GetValueAtVector(vector);
-						}
+				// An error of the function or of an index reaches the caller.
+				for (int height_var = 0; height_var <= height - 1; height_var++) {
+					// Row i sits (i - middleIndex1) steps from x0, so the middle index maps to
+					// the unshifted value.
+					vector[variableIndex1] = x0[variableIndex1] + (height_var - middleIndex1) * shift1;
+					for (int width_var = 0; width_var <= width - 1; width_var++) {
+						vector[variableIndex2] = x0[variableIndex2] + (width_var - middleIndex2) * shift2;
+						result[height_var][width_var] = function.GetValueAtVector(vector);
 					}
-				}
-				catch (System.Exception) {
 				}
 				return result;
 				//-------------------------------------------------------------------------
@@ -119,14 +116,11 @@ namespace PrireTec.COM.Math.Optimization.SensitivityAnalysis {
 
 				result = 0.0;
 				
-				try {
-					// For example x0 = 50 and a shift of -10 give 45. percentageShifts and x0 need
-					// at least NVariables entries.
-					for (i = 0; i < xmod.Length; i++)  xmod[i] = (100.0 + percentageShifts[i]) * x0[i] / 100.0;
-					result = function.GetValueAtVector(xmod);
-				}
-				catch (System.Exception) {
-				}
+				// For example x0 = 50 and a shift of -10 give 45. percentageShifts and x0 need
+				// at least NVariables entries; an error of the function or of an index reaches the
+				// caller.
+				for (i = 0; i < xmod.Length; i++)  xmod[i] = (100.0 + percentageShifts[i]) * x0[i] / 100.0;
+				result = function.GetValueAtVector(xmod);
 				return result;
 			}
 			//-------------------------------------------------------------------------
