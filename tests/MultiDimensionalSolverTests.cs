@@ -31,6 +31,21 @@ namespace Optimization.Tests
             double[] found = solver.Powell(ExtremumTypes.MINIMUM, new double[] { 0, 0 }, new double[,] { { 1, 0 }, { 0, 1 } },
                 new AccelBracketing(), new BrentLocate(), 0.01, 1.5, 1e-10, 100, 1e-10);
             AssertPoint(1, -2, found, 4);
+
+            // A tilted valley: Powell reaches its floor within 8 passes once it adopts the average direction.
+            solver.SetFunction(new VectorValues(2, x =>
+            {
+                double u = x[0] + x[1] - 3, v = x[0] - x[1] + 1;
+                return u * u + 10 * v * v + 0.1 * Math.Pow(u, 4);
+            }));
+            found = solver.Powell(ExtremumTypes.MINIMUM, new double[] { -3, 4 }, new double[,] { { 1, 0 }, { 0, 1 } },
+                new AccelBracketing(), new BrentLocate(), 0.1, 2, 1e-10, 8, 1e-12);
+            AssertPoint(1, 2, found, 6);
+
+            // A line search that leaves the function's domain is reported, not turned into a NaN point.
+            solver.SetFunction(new VectorValues(2, x => x[0] - Math.Log(x[0]) + (x[1] - 1) * (x[1] - 1)));
+            Assert.Throws<InvalidUniDimensionalFunctionException>(() => solver.Powell(ExtremumTypes.MINIMUM, new double[] { 3, 0 },
+                new double[,] { { 1, 0 }, { 0, 1 } }, new AccelBracketing(), new BrentLocate(), 0.1, 2, 1e-9, 50, 1e-12));
         }
 
         public static TheoryData<string> DerivMethods = new TheoryData<string>
@@ -55,11 +70,17 @@ namespace Optimization.Tests
         }
 
         [Fact]
-        public void DerivMethodsNeedAGradient()
+        public void DerivMethodsNeedAValidGradient()
         {
             MultiDimensionalSolver solver = new MultiDimensionalSolver(new VectorValues(2, x => x[0] * x[0] + x[1] * x[1]));
             Assert.Throws<MultiDimensionalException>(() => solver.DerivBFGS(ExtremumTypes.MINIMUM, new double[] { 1, 1 },
                 new AccelDerivBracketing(), new CubicDerivLocate(), 1e-5, 1.5, 1e-10, 300, 1e-12));
+
+            // A gradient that fails along the line is reported, not taken for the start point's optimum.
+            solver.SetFunction(new WithGradient(2, x => (x[0] - 3) * (x[0] - 3) + x[1] * x[1],
+                x => x[0] > 3.5 ? throw new InvalidOperationException() : new[] { 2 * (x[0] - 3), 2 * x[1] }));
+            Assert.Throws<InvalidUniDimensionalFunctionException>(() => solver.DerivFletcherReeves(ExtremumTypes.MINIMUM, new double[] { 0, 1 },
+                new AccelDerivBracketing(), new BrentDerivLocate(), 0.1, 2, 1e-9, 100, 1e-12));
         }
 
         [Fact]

@@ -66,12 +66,8 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                     // + mi * progress.
                     mi = seekExtremeValueUnidir(h, 0, br_alg, loc_alg, mindist, bparam, tol, maxiter);
                 }
-                catch (InvalidUniDimensionalFunctionException)
-                {
-                }
-                catch (UniDimensionalException)
-                {
-                }
+                // A function that is invalid along the line reaches the caller with its
+                // one-dimensional exception.
                 catch (TooManyUniDimensionalIterationsException exceptie_unidir)
                 {
                     // If the 1-D search runs out of iterations, its partial step is turned into a
@@ -85,8 +81,6 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                     throw new TooManyMultiDimensionalIterationsException(px);
                 }
 
-                // If either of the other exceptions is swallowed, mi stays at its initial value
-                // when the point is formed.
                 for (i = 0; i <= N - 1; i++)
                     px[i] = x[i] + mi * progress[i];
 
@@ -125,12 +119,6 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                 try
                 {
                     mi = seekExtremeValueUnidir(df, 0, br_alg, loc_alg, mindist, bparam, tol, maxiter);
-                }
-                catch (InvalidUniDimensionalFunctionException)
-                {
-                }
-                catch (UniDimensionalException)
-                {
                 }
                 catch (TooManyUniDimensionalIterationsException exceptie_unidir)
                 {
@@ -178,12 +166,6 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                 try
                 {
                     mi = seekExtremeValueBidir(h, 0, br_alg, loc_alg, mindist, bparam, tol, maxiter);
-                }
-                catch (InvalidUniDimensionalFunctionException)
-                {
-                }
-                catch (UniDimensionalException)
-                {
                 }
                 catch (TooManyUniDimensionalIterationsException exceptie_unidir)
                 {
@@ -262,12 +244,6 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                 try
                 {
                     mi = seekExtremeValueBidir(df, 0, br_alg, loc_alg, mindist, bparam, tol, maxiter);
-                }
-                catch (InvalidUniDimensionalFunctionException)
-                {
-                }
-                catch (UniDimensionalException)
-                {
                 }
                 catch (TooManyUniDimensionalIterationsException exceptie_unidir)
                 {
@@ -383,12 +359,13 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                                         p[i][j] = psum[j] = 0.5 * (p[i][j] + p[ilo][j]);
                                     try
                                     {
-                                        // If the function throws, y[i] keeps its previous value.
-                                        // Only a NaN result is turned into an exception.
+                                        // A function that throws here gives NaN, which is turned
+                                        // into an exception like a NaN result.
                                         y[i] = funk.GetValueAtVector(psum);
                                     }
                                     catch (System.Exception)
                                     {
+                                        y[i] = double.NaN;
                                     }
                                     if (double.IsNaN(y[i])) throw new InvalidMultiDimensionalFunctionException(y[i], psum);
                                 }
@@ -445,13 +422,8 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                 // search.
                 double[] rx = new double[N]; // = x
                 for (i = 0; i <= N - 1; i++) rx[i] = x[i];
-                try
-                {
-                    p = m * f.GetValueAtVector(x);
-                }
-                catch (System.Exception)
-                {
-                }
+                // An error of the function at the initial point reaches the caller.
+                p = m * f.GetValueAtVector(x);
 
                 for (j = 0; j <= N - 1; j++)
                     pt[j] = rx[j];
@@ -531,11 +503,10 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                     {
                     }
 
-                    // Because fptt < fp, the second square root is real. t < 0 is the condition
-                    // for adopting the average direction.
+                    // t < 0 is the condition for adopting the average direction.
                     if (fptt < fp)
                     {
-                        t = 2.0 * (fp - 2.0 * p + fptt) * System.Math.Sqrt(fp - p - del) - del * System.Math.Sqrt(fp - fptt);
+                        t = 2.0 * (fp - 2.0 * p + fptt) * System.Math.Pow(fp - p - del, 2) - del * System.Math.Pow(fp - fptt, 2);
                         if (t < 0.0)
                         {
                             try
@@ -787,16 +758,9 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                         p[i][j] = x[j] + radius * (myRandomGenerator.NextDouble() - 0.5);
                 }
 
+                // An error of the function at a starting vertex reaches the caller.
                 for (i = 0; i <= N; i++)
-                {
-                    try
-                    {
-                        y[i] = m * f.GetValueAtVector(p[i]);
-                    }
-                    catch (System.Exception)
-                    {
-                    }
-                }
+                    y[i] = m * f.GetValueAtVector(p[i]);
 
                 for (int k = 1; k <= K; k++)
                 {
@@ -977,7 +941,7 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
 
                 sp -= b;
 
-                if (System.Math.Abs(sp) == 0.0)
+                if (System.Math.Abs(sp) <= xtol)
                     return true;
                 else
                     return false;
@@ -1120,15 +1084,8 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                         r[i] = SafeFunction.safeConvert(r[i]);
                     }
 
-                    double[] df = null;
-                    try
-                    {
-                        // If the gradient call throws, df stays null.
-                        df = f.GetGradientAtVector(r);
-                    }
-                    catch (System.Exception)
-                    {
-                    }
+                    // An error of the gradient reaches the caller.
+                    double[] df = f.GetGradientAtVector(r);
 
                     double product = 0.0;
 
@@ -1230,14 +1187,7 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                     for (i = 0; i <= N - 1; i++)
                         r[i] = x[i] + alpha * s[i];
 
-                    double[] df = null;
-                    try
-                    {
-                        df = f.GetGradientAtVector(r);
-                    }
-                    catch (System.Exception)
-                    {
-                    }
+                    double[] df = f.GetGradientAtVector(r);
 
                     double product = 0.0;
 
