@@ -438,6 +438,8 @@ namespace PrireTec.COM.Math.Optimization
                 functionSet = true;
                 function = f;
                 solutionCalculated = false;
+				// The upper-bound rows are sized by the function's dimension count.
+				setLinearConstraintCacheUpToDate(false);
 			}
 
 			public Function getFunction()
@@ -803,8 +805,7 @@ namespace PrireTec.COM.Math.Optimization
 
 			/// <summary>
 			/// The solution is stored first. If evaluating the function throws, the exception is
-			/// swallowed and valueAtExtremum keeps its earlier value, which is NaN before the first
-			/// success.
+			/// swallowed and valueAtExtremum is NaN, as before the first success.
 			/// </summary>
 			private void setUniDimensionalSolution(double solution)
 			{
@@ -813,7 +814,7 @@ namespace PrireTec.COM.Math.Optimization
 				{
 					valueAtExtremum = ((UniDimensionalFunction)function).GetValueAt(solution);
 				}
-				catch (Exception e) {}
+				catch (Exception e) {valueAtExtremum = double.NaN;}
 			}
 
 			private void setMultiDimensionalSolution(double[] solution)
@@ -823,7 +824,7 @@ namespace PrireTec.COM.Math.Optimization
 				{
 					valueAtExtremum = ((MultiDimensionalFunction)function).GetValueAtVector(solution);
 				}
-				catch (Exception e) {}
+				catch (Exception e) {valueAtExtremum = double.NaN;}
 			}
 
 			private void requireSolutionCalculated()
