@@ -266,7 +266,7 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                 // The simplex uses 1-based indices: rows 1..ndim+1 are vertices and columns
                 // 1..ndim are coordinates. Row 0 and column 0 are not used.
                 int mpar = ndim + 1, ihi, ilo, inhi, i, j, pp;
-                double rtol, min, rmin, ua, ec, tmpx;
+                double rtol, sum, ysave, tmpx;
                 double[] psum = new double[ndim + 1];
                 double yamoeba = double.NaN;
                 int itermoeba = 0;
@@ -275,10 +275,10 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                 // centroid without re-summing.
                 for (pp = 1; pp <= ndim; pp++)
                 {
-                    min = 0.0;
+                    sum = 0.0;
                     for (i = 1; i <= mpar; i++)
-                        min += p[i][pp];
-                    psum[pp] = min;
+                        sum += p[i][pp];
+                    psum[pp] = sum;
                 }
 
                 for (; ; )
@@ -345,9 +345,9 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                     else
                         if (yamoeba >= y[inhi])
                     {
-                        rmin = y[ihi];
+                        ysave = y[ihi];
                         yamoeba = amotry(p, y, psum, ndim, funk, ihi, 0.5);
-                        if (yamoeba >= rmin)
+                        if (yamoeba >= ysave)
                         {
                             // If contraction fails, every vertex except the best is moved halfway
                             // toward it. psum is reused as scratch for the new vertex before it is
@@ -374,10 +374,10 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
 
                             for (pp = 1; pp <= ndim; pp++)
                             {
-                                ec = 0.0;
+                                sum = 0.0;
                                 for (i = 1; i <= mpar; i++)
-                                    ec += p[i][pp];
-                                psum[pp] = ec;
+                                    sum += p[i][pp];
+                                psum[pp] = sum;
                             }
                         }
                     }
@@ -559,11 +559,11 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
             {
                 int mpts = ndim + 1, ihi
                       , i, j, ilo;
-                double rtol, rsafe = 0.0, ysave, min, ec, ua, rmin;
+                double rtol, ynhi = 0.0, ysave, ylo, yhi, swap, yt;
                 double yamebsa = double.NaN;
                 double[] psum = new double[ndim];
 
-                double tmp = -temptr;
+                double negatedTemperature = -temptr;
 
                 for (j = 0; j <= ndim - 1; j++)
                 {
@@ -580,66 +580,66 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
 
                     ilo = 0;
                     ihi = 1;
-                    // Each vertex value gets a random thermal offset before ranking. Since tmp is
-                    // -temptr and Log of a uniform value in (0,1) is negative, the offset is
+                    // Each vertex value gets a random thermal offset before ranking. Since
+                    // negatedTemperature is -temptr and Log of a uniform value in (0,1) is negative, the offset is
                     // always non-negative for positive temperature. For example, with temptr = 2
                     // and a draw of 0.5, the offset is -2 * ln(0.5), about 1.386. At zero
                     // temperature the ranking is the plain Nelder-Mead one.
-                    rsafe = ysave = min = y[0] + tmp * System.Math.Log(myRandomGenerator.NextDouble());
-                    ec = y[1] + tmp * System.Math.Log(myRandomGenerator.NextDouble());
+                    ynhi = ysave = ylo = y[0] + negatedTemperature * System.Math.Log(myRandomGenerator.NextDouble());
+                    yhi = y[1] + negatedTemperature * System.Math.Log(myRandomGenerator.NextDouble());
 
-                    // The first two perturbed values seed the lowest (min, ilo) and highest (ec,
-                    // ihi) slots. rsafe tracks the second highest, and the swap keeps min <= ec
+                    // The first two perturbed values seed the lowest (ylo, ilo) and highest (yhi,
+                    // ihi) slots. ynhi tracks the second highest, and the swap keeps ylo <= yhi
                     // before the remaining vertices are scanned.
-                    if (min > ec)
+                    if (ylo > yhi)
                     {
                         ihi = 0;
                         ilo = 1;
-                        rsafe = ec;
-                        ec = min;
-                        min = rsafe;
+                        ynhi = yhi;
+                        yhi = ylo;
+                        ylo = ynhi;
                     }
 
                     for (i = 2; i <= mpts - 1; i++)
                     {
                         // Each remaining vertex gets a fresh random draw, so the same vertex can
                         // rank differently on every pass through the loop.
-                        rmin = y[i] + tmp * System.Math.Log(myRandomGenerator.NextDouble());
+                        yt = y[i] + negatedTemperature * System.Math.Log(myRandomGenerator.NextDouble());
 
-                        if (rmin <= min)
+                        if (yt <= ylo)
                         {
                             ilo = i;
-                            min = rmin;
+                            ylo = yt;
                         }
 
-                        if (rmin > ec)
+                        if (yt > yhi)
                         {
-                            rsafe = ec;
+                            ynhi = yhi;
                             ihi = i;
-                            ec = rmin;
+                            yhi = yt;
                         }
-                        else if (rmin > rsafe) rsafe = rmin;
+                        else if (yt > ynhi) ynhi = yt;
                     }
 
                     // This is the relative spread between the perturbed highest and lowest values.
                     // Unlike amoeba there is no TINY term here, so it is undefined when both
                     // values are zero.
-                    rtol = 2.0 * System.Math.Abs(ec - min) / (System.Math.Abs(ec) + System.Math.Abs(min));
+                    rtol = 2.0 * System.Math.Abs(yhi - ylo) / (System.Math.Abs(yhi) + System.Math.Abs(ylo));
 
                     // The loop stops either on convergence or when the evaluation budget passed in
                     // iter drops below zero. The best vertex is then swapped into row 0, both its
                     // value and its coordinates.
                     if (rtol < ftol || iter < 0)
                     {
-                        ua = y[0];
+                        swap = y[0];
                         y[0] = y[ilo];
-                        y[ilo] = ua;
+                        y[ilo] = swap;
 
                         for (i = 0; i <= ndim - 1; i++)
                         {
-                            ua = p[0][i];
+                            swap = p[0][i];
                             p[0][i] = p[ilo][i];
-                            p[ilo][i] = ua;
+                            p[ilo][i] = swap;
                         }
 
                         break;
@@ -654,30 +654,30 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                     // would lose the best value found or the updated highest value.
                     AmotsaParams Result = new AmotsaParams();
                     Result.yb = yb;
-                    Result.yhi = ec;
+                    Result.yhi = yhi;
                     // The factor -1.0 reflects the highest vertex through the opposite face, 2.0
                     // expands further in that direction, and 0.5 contracts halfway.
-                    yamebsa = amotsa(extremumTypeSelector, p, y, psum, ndim, pb, f, ihi, -1.0, Result, tmp);
+                    yamebsa = amotsa(extremumTypeSelector, p, y, psum, ndim, pb, f, ihi, -1.0, Result, negatedTemperature);
                     yb = Result.yb;
-                    ec = Result.yhi;
+                    yhi = Result.yhi;
 
-                    if (yamebsa <= min)
+                    if (yamebsa <= ylo)
                     {
                         Result.yb = yb;
-                        Result.yhi = ec;
-                        yamebsa = amotsa(extremumTypeSelector, p, y, psum, ndim, pb, f, ihi, 2.0, Result, tmp);
+                        Result.yhi = yhi;
+                        yamebsa = amotsa(extremumTypeSelector, p, y, psum, ndim, pb, f, ihi, 2.0, Result, negatedTemperature);
                         yb = Result.yb;
-                        ec = Result.yhi;
+                        yhi = Result.yhi;
                     }
                     else
-                        if (yamebsa >= rsafe)
+                        if (yamebsa >= ynhi)
                     {
-                        ysave = ec;
+                        ysave = yhi;
                         Result.yb = yb;
-                        Result.yhi = ec;
-                        yamebsa = amotsa(extremumTypeSelector, p, y, psum, ndim, pb, f, ihi, 0.5, Result, tmp);
+                        Result.yhi = yhi;
+                        yamebsa = amotsa(extremumTypeSelector, p, y, psum, ndim, pb, f, ihi, 0.5, Result, negatedTemperature);
                         yb = Result.yb;
-                        ec = Result.yhi;
+                        yhi = Result.yhi;
 
                         // If contraction did not beat the old highest value, every vertex except
                         // the lowest is shrunk halfway toward it. The shrink costs ndim

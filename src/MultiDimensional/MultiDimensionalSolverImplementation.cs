@@ -80,11 +80,12 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
             /// <summary>
             /// amebsa's trial step, 0-based. The trial value is extremumTypeSelector * f at the
             /// trial point; it becomes the record Result.yb (point in pb) when it is at or below it.
-            /// The fluctuated value subtracts a thermal amount (tmp is minus the temperature), so
-            /// the trial is favoured, and it replaces vertex ihi when it is below Result.yhi.
+            /// The fluctuated value subtracts a thermal amount (negatedTemperature is minus the
+            /// temperature), so the trial is favoured, and it replaces vertex ihi when it is below
+            /// Result.yhi.
             /// </summary>
             private double amotsa(double extremumTypeSelector, double[][] p, double[] y, double[] psum, int ndim, double[] pb,
-                                  MultiDimensionalFunction f, int ihi, double fac, AmotsaParams Result, double tmp)
+                                  MultiDimensionalFunction f, int ihi, double fac, AmotsaParams Result, double negatedTemperature)
             {
                 double fac1 = (1.0 - fac) / ndim;
                 double fac2 = fac1 - fac;
@@ -109,7 +110,7 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                     Result.yb = ytry;
                 }
 
-                double yflu = ytry - tmp * System.Math.Log(myRandomGenerator.NextDouble());
+                double yflu = ytry - negatedTemperature * System.Math.Log(myRandomGenerator.NextDouble());
                 if (yflu < Result.yhi)
                 {
                     y[ihi] = ytry;
