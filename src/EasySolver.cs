@@ -417,21 +417,20 @@ namespace PrireTec.COM.Math.Optimization
 			{
 				if (f == null)
 					throw new EasySolverException("You cannot set the function to a null reference (`null'). Please provide an instance of a class, which implements either the `UniDimensionalFunction' or the `MultiDimensionalFunction' interface.");
-				Function instance = (Function)f;
-				if (instance is UniDimensionalFunction)
+				if (f is UniDimensionalFunction)
 				{
 					multiDimensional = false;
 					// Differentiability comes only from whether the instance also implements
 					// Derivative. It decides whether solve can choose a derivative-based method.
-					differentiable = (instance is Derivative);
+					differentiable = (f is Derivative);
 					getUniDimensionalInstance().setFunction((UniDimensionalFunction)f);
 				} 
-				else if (instance is MultiDimensionalFunction)
+				else if (f is MultiDimensionalFunction)
 				{
 					multiDimensional = true;
 					// For many variables the Gradient interface plays the same role. Without it,
 					// constrained problems are rejected in solve.
-					differentiable = (instance is Gradient);
+					differentiable = (f is Gradient);
 					getMultiDimensionalInstance().setFunction((MultiDimensionalFunction)f);
 				} 
 				else throw new System.ArgumentException("Your function instance implements neither the `UniDimensionalFunction' nor the `MultiDimensionalFunction' interface.");
@@ -894,8 +893,7 @@ namespace PrireTec.COM.Math.Optimization
 			{
 				try 
 				{ 
-					UniDimensionalSolverProxy proxy = new UniDimensionalSolverProxy();
-					return proxy;
+					return new UniDimensionalSolverProxy();
 				}
 					catch (Exception e)
 					{
@@ -907,8 +905,7 @@ namespace PrireTec.COM.Math.Optimization
 			{
 				try 
 				{ 
-					MultiDimensionalSolverProxy proxy = new MultiDimensionalSolverProxy();
-					return proxy;
+					return new MultiDimensionalSolverProxy();
 				}
 					catch (Exception e)
 					{

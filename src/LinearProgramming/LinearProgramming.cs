@@ -1085,7 +1085,7 @@ namespace PrireTec.COM.Math.Optimization.LinearProgramming
 		{
 			payUp();
             // The grid dimensions and shifts are passed through unchanged to the engine.
-            return ((double[])reference.scenarioAnalysisCor(extremumType, coefficients, (double[][])PrireTec.COM.InternalResources.COMConversions.MultiToJaggedMatrix(typeof(double), inequalityConstraints), (double[][])PrireTec.COM.InternalResources.COMConversions.MultiToJaggedMatrix(typeof(double), equalityConstraints), percentageShiftsOfCoefficients, shiftsOfInequalities, shiftsOfEqualities));
+            return reference.scenarioAnalysisCor(extremumType, coefficients, (double[][])PrireTec.COM.InternalResources.COMConversions.MultiToJaggedMatrix(typeof(double), inequalityConstraints), (double[][])PrireTec.COM.InternalResources.COMConversions.MultiToJaggedMatrix(typeof(double), equalityConstraints), percentageShiftsOfCoefficients, shiftsOfInequalities, shiftsOfEqualities);
 		}
         
         

@@ -1014,8 +1014,7 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                     }
 
 
-                    double ret_val = double.NaN;
-                    ret_val = f.GetValueAtVector(r);
+                    double ret_val = f.GetValueAtVector(r);
 
                     if (double.IsNaN(ret_val)) throw new InvalidMultiDimensionalFunctionException(ret_val, r);
 
@@ -1128,9 +1127,7 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                         r[i] = SafeFunction.safeConvert(r[i]);
                     }
 
-                    double ret_val = double.NaN;
-
-                    ret_val = f.GetValueAtVector(r);
+                    double ret_val = f.GetValueAtVector(r);
 
                     if (double.IsNaN(ret_val)) throw new InvalidMultiDimensionalFunctionException(ret_val, r);
 
@@ -1171,9 +1168,7 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                         r[i] = SafeFunction.safeConvert(r[i]);
                     }
 
-                    double ret_val = double.NaN;
-
-                    ret_val = f.GetValueAtVector(r);
+                    double ret_val = f.GetValueAtVector(r);
 
                     if (double.IsNaN(ret_val)) throw new InvalidMultiDimensionalFunctionException(ret_val, r);
 
@@ -1240,8 +1235,7 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                     // 2, (9, 4, 5) is evaluated as f(4, 5). The vector must have at least N + 1
                     // elements.
                     Array.Copy(x, 1, rx, 0, N);
-                    double val = extremumTypeSelector * the_function.GetValueAtVector(rx);
-                    return val;
+                    return extremumTypeSelector * the_function.GetValueAtVector(rx);
                 }
 
                 private int N;
