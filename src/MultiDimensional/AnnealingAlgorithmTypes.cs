@@ -1,18 +1,17 @@
 using System;
 namespace PrireTec.COM.Math.Optimization.MultiDimensional {
-    ///     /// 	<summary>	Defines the type of algorithm in an annealing routine.    	</summary>
-    ///     ///
-    ///     /// 	<seealso cref="MultiDimensionalAlgorithm.AnnealingAlgorithm"/>
+    /// <summary>Defines the type of algorithm in an annealing routine.</summary>
+    /// <seealso cref="MultiDimensionalSolver.GlobalAnnealing"/>
 
     public sealed class AnnealingAlgorithmTypes {
-        private int value_Renamed_Field = 0;
+        private int value = 0;
 
-        private  AnnealingAlgorithmTypes(int value_Renamed) {
-            this.value_Renamed_Field = value_Renamed;
+        private  AnnealingAlgorithmTypes(int value) {
+            this.value = value;
         }
 
-        private int value_Renamed() {
-            return value_Renamed_Field;
+        private int getValue() {
+            return value;
         }
 
         /// <summary>

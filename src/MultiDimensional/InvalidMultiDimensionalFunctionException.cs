@@ -67,13 +67,13 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
 		/// <summary>
 		/// Constructor that initializes <see cref="Value"/> and <see cref="XArray"/>.
 		/// </summary>
-		/// <param name="value_Renamed">value returned by <see cref="MultiDimensionalFunction.GetValueAt"/>.</param>
+		/// <param name="value">value returned by <see cref="MultiDimensionalFunction.GetValueAtVector"/>.</param>
 		/// <param name="x">point where <see cref="MultiDimensionalFunction.GetValueAt"/> takes value y</param>
-		public InvalidMultiDimensionalFunctionException(double value_Renamed,double[] x)
+		public InvalidMultiDimensionalFunctionException(double value,double[] x)
 		{
 			// This constructor leaves the value array null; only the scalar and the point are
 			// recorded.
-			invalid_value = value_Renamed;
+			invalid_value = value;
 			// Cloned so that the exception keeps the point as it was when the failure happened; a
 			// null x throws here instead.
 			invalid_x_array = (double[]) x.Clone();

@@ -40,19 +40,19 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional
 		/// <summary>
 		/// Constructor that initializes <see cref="Value"/>.
 		/// </summary>
-		/// <param name="value_Renamed">value returned by <see cref="UniDimensionalFunction.GetValueAt"/>.</param>
-		public InvalidUniDimensionalFunctionException(double value_Renamed) {invalid_value = value_Renamed;}
+		/// <param name="value">value returned by <see cref="UniDimensionalFunction.GetValueAt"/>.</param>
+		public InvalidUniDimensionalFunctionException(double value) {invalid_value = value;}
 
 		/// <summary>
 		/// Constructor that initializes <see cref="Value"/> and <see cref="X"/>.
 		/// </summary>
-		/// <param name="value_Renamed">value returned by <see cref="UniDimensionalFunction.GetValueAt"/>.</param>
+		/// <param name="value">value returned by <see cref="UniDimensionalFunction.GetValueAt"/>.</param>
 		/// <param name="x">point where <see cref="UniDimensionalFunction.GetValueAt"/> takes value y</param>
-		public InvalidUniDimensionalFunctionException(double value_Renamed,double x)
+		public InvalidUniDimensionalFunctionException(double value,double x)
 		{
 			// The two-argument form also records the abscissa; with the one-argument form X stays
 			// 0.0.
-			invalid_value = value_Renamed;
+			invalid_value = value;
 			invalid_x = x;
 		}
 	}
