@@ -728,10 +728,10 @@ namespace PrireTec.COM.Math.Optimization.LinearProgramming
 				int numberOfVariablesDual = numberOfInequalities + 2 * numberOfEqualities;
 
 				// Counts the variables not marked positive; each gets a dual equation.
-				int xNumberSatisfyingPositivity = 0;
+				int numberNotSatisfyingPositivity = 0;
 				if(noPositivity)
 				{
-					xNumberSatisfyingPositivity = 0;
+					numberNotSatisfyingPositivity = 0;
 				}
 				else
 				{
@@ -739,19 +739,19 @@ namespace PrireTec.COM.Math.Optimization.LinearProgramming
 					{
 						if(!positivity[i])
 						{
-							xNumberSatisfyingPositivity++;
+							numberNotSatisfyingPositivity++;
 						}
 					}
 				}
 
-				double[][] inequalitiesDualInequal = new double[xNumberSatisfyingPositivity][];
-				for (int i = 0; i < xNumberSatisfyingPositivity; i++)
+				double[][] equalitiesDual = new double[numberNotSatisfyingPositivity][];
+				for (int i = 0; i < numberNotSatisfyingPositivity; i++)
 				{
-					inequalitiesDualInequal[i] = new double[numberOfVariablesDual + 1];
+					equalitiesDual[i] = new double[numberOfVariablesDual + 1];
 				}
 
 				// Mirror of dualInequal: skips exactly the variables that dualInequal keeps.
-				for (int j = 0, inequalitiesIndex = 0; j < numberOfVariables; j++)
+				for (int j = 0, equalitiesIndex = 0; j < numberOfVariables; j++)
 				{
 					if(noPositivity || positivity[j])
 					{
@@ -760,20 +760,20 @@ namespace PrireTec.COM.Math.Optimization.LinearProgramming
 
 					for (int i = 0; i < numberOfInequalities; i++)
 					{
-						inequalitiesDualInequal[inequalitiesIndex][i] = -inequalities[i][j];
+						equalitiesDual[equalitiesIndex][i] = -inequalities[i][j];
 					}
 
 					for(int i = 0; i < numberOfEqualities; i++)
 					{
-						inequalitiesDualInequal[inequalitiesIndex][numberOfInequalities + 2 * i] = -equalities[i][j];
-						inequalitiesDualInequal[inequalitiesIndex][numberOfInequalities + 2 * i + 1] = equalities[i][j];
+						equalitiesDual[equalitiesIndex][numberOfInequalities + 2 * i] = -equalities[i][j];
+						equalitiesDual[equalitiesIndex][numberOfInequalities + 2 * i + 1] = equalities[i][j];
 					}
 
-					inequalitiesDualInequal[inequalitiesIndex][numberOfVariablesDual] = -coefficients[j];
-					inequalitiesIndex++;
+					equalitiesDual[equalitiesIndex][numberOfVariablesDual] = -coefficients[j];
+					equalitiesIndex++;
 				}                                
 
-				return(inequalitiesDualInequal);
+				return(equalitiesDual);
 			}
 
 			/// <summary>
@@ -916,7 +916,7 @@ namespace PrireTec.COM.Math.Optimization.LinearProgramming
 			/// <returns>index of the pivot row, or zero if none is found</returns>
 			private int simp2(double[][] a, int m, int n, int kp)
 			{
-				int value;
+				int ip;
 				int k;
 				double q1 = 0.0;
 				double q;
@@ -927,7 +927,7 @@ namespace PrireTec.COM.Math.Optimization.LinearProgramming
 				// pivots are skipped.
 				const double eps = 0.000001;
                 
-				value = 0;
+				ip = 0;
 				int iCount = 1;
 
 				// Finds the first row with a usable negative entry in the pivot column.
@@ -939,12 +939,12 @@ namespace PrireTec.COM.Math.Optimization.LinearProgramming
 					}
 				}
 				// A return of 0 means no row limits the pivot column.
-				if(iCount > m) return(value);
+				if(iCount > m) return(ip);
 
 				// Ratio of the free term to the pivot entry; e.g. free term 6 and entry -2 give 3.
 				q1 = -a[iCount][0] / a[iCount][kp];
-				value = iCount;
-				iCount = value + 1;
+				ip = iCount;
+				iCount = ip + 1;
 				
 				for(; iCount <= m; iCount++)
 				{
@@ -955,7 +955,7 @@ namespace PrireTec.COM.Math.Optimization.LinearProgramming
 						// Keeps the row with the smallest ratio.
 						if (q < q1) 
 						{
-							value = iCount;
+							ip = iCount;
 							q1 = q;
 						}
 						else if(q == q1)
@@ -964,7 +964,7 @@ namespace PrireTec.COM.Math.Optimization.LinearProgramming
 							// first column where they differ.
 							for(k = 1; k <= n; k++)
 							{
-								qp = -a[value][k] / a[value][kp];
+								qp = -a[ip][k] / a[ip][kp];
 								qi = -a[iCount][k] / a[iCount][kp];
 
 								if(qi != qp) break;
@@ -972,12 +972,12 @@ namespace PrireTec.COM.Math.Optimization.LinearProgramming
 
 							// The later row wins only if its ratio is smaller in that deciding
 							// column.
-							if (qi < qp) value = iCount;
+							if (qi < qp) ip = iCount;
 						}
 					}
 				}
 
-				return(value);
+				return(ip);
 			}
 		}
     
