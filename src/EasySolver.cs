@@ -507,21 +507,21 @@ namespace PrireTec.COM.Math.Optimization
 				// The cache is invalidated before the row is examined, including when the row is
 				// later dropped as trivial.
 				setLinearConstraintCacheUpToDate(false);
-				int numberOfOnCoefficients = 0;
+				int numberOfNonzeroCoefficients = 0;
 				int oneIndex = -1;
 				int i;
 				for (i = 0; i < coefficients.Length; i++)
 					if (coefficients[i] != 0)
 					{
-						numberOfOnCoefficients++;
+						numberOfNonzeroCoefficients++;
 						if (oneIndex<0)
 							oneIndex = i;
 					}
-				bool trivialConstraint = (numberOfOnCoefficients == 0);
+				bool trivialConstraint = (numberOfNonzeroCoefficients == 0);
 				if (trivialConstraint)
 					trivialConstraint = (greaterThanValue == 0);
 				if (!trivialConstraint)
-					if (numberOfOnCoefficients == 1 && coefficients[oneIndex] > 0)
+					if (numberOfNonzeroCoefficients == 1 && coefficients[oneIndex] > 0)
 						addLowerBoundConstraint(oneIndex, greaterThanValue / coefficients[oneIndex]);
 					else 
 					{

@@ -773,8 +773,7 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
                     yb = amebsa(m, f, p, y, N, pb, yb, ftol, step_iter, T);
                 }
 
-                // pb is filled by amotsa, which is not shown here. It is returned as the best
-                // point found.
+                // amotsa keeps the best point found in pb, which is returned.
                 return pb;
             }
 
