@@ -305,9 +305,7 @@ namespace PrireTec.COM.Math.Optimization.LinearProgramming
 					equalityConstraints[i][shifts.Length] = equalityConstraints[i][shifts.Length] + equalityDeviations[i];
 				}
 
-				double[] sensitivityArray = new double[shifts.Length];
-				// The array allocated just above is discarded; the solver result replaces it.
-				sensitivityArray = multiLinearSimplex(extremumType,coefficients,inequalityConstraints,equalityConstraints); 
+				double[] sensitivityArray = multiLinearSimplex(extremumType,coefficients,inequalityConstraints,equalityConstraints); 
 				double[] deviationArray = new double[shifts.Length];
 
 				for (int i = 0; i < shifts.Length; i++)
