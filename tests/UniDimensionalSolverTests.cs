@@ -56,8 +56,10 @@ namespace Optimization.Tests
             // Descent lies to the left of 0.1, so the bracket runs backwards.
             solver.SetFunction(Functions.Quartic());
             Assert.Equal(-1.300840, solver.SeekExtremeBidir(0.1, new AccelDerivBracketing(), new BrentDerivLocate(), 0.05, 1.6, 1e-9, 200), 5);
+            // Away from 0 LinearLocate narrows its bracket down to tol.
+            Assert.Equal(-1.300840, solver.SeekExtremeBidir(0, new ParabolicBracketing(), new LinearLocate(), 0.05, 1.6, 1e-9, 200), 6);
 
-            // LinearLocate stops on either width: around 0, and on a bracket already narrower than tol.
+            // LinearLocate ends at a minimum at 0, and returns its best point when tol is loose.
             solver.SetFunction(new Values(x => x * x + 1));
             Assert.Equal(0, solver.SeekExtremeBidir(1, new AccelBracketing(), new LinearLocate(), 0.5, 2, 1e-8, 200), 6);
             solver.SetFunction(new Values(x => (x - 2) * (x - 2)));

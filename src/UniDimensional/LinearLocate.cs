@@ -25,8 +25,8 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional
         /// <returns>X where function f takes its extreme value, given that Y is bracketed by br.</returns>
         virtual public double locate(Bracket br,UniDimensionalFunction f,double tol,int maxiter)
         {
-			// Relative width floor of about 1.7e-4, scaled by |b| in the loop test, so large
-			// abscissae stop on relative rather than absolute width.
+			// Relative width floor of about 1.7e-4, scaled by |b|+tol in the loop test; tol keeps
+			// the floor above zero when b is 0.
 			double eps = System.Math.Sqrt(3.0e-8);		// some machines can handle greater precision
 
 			// get Bracket's data members 
@@ -51,9 +51,9 @@ namespace PrireTec.COM.Math.Optimization.UniDimensional
 			double y_x1 = double.NaN;	// value returned by f(x)
 			int i = 1;			        // iteration counter     
 
-			// Continues while both the relative and the absolute width are still too large, so
-			// meeting either tolerance stops the search, also for a bracket around zero.
-			while((System.Math.Abs(c-a)-eps*System.Math.Abs(b)>0.0 && System.Math.Abs(c-a)>tol) && i<=maxiter)
+			// Continues while either the relative or the absolute width is still too large, so
+			// both tolerances must be met; tol in the relative floor lets a bracket around zero meet it.
+			while((System.Math.Abs(c-a)-eps*(System.Math.Abs(b)+tol)>0.0 || System.Math.Abs(c-a)>tol) && i<=maxiter)
 			{
 				// Probes the larger of the two sub-intervals so it shrinks fastest.
 				if((System.Math.Abs(b-a)>System.Math.Abs(c-b)))
