@@ -67,6 +67,13 @@ namespace Optimization.Tests
             AssertPoint(1, -2, Deriv(method, solver, ExtremumTypes.MINIMUM), 4);
             solver.SetFunction(Functions.Hill());
             AssertPoint(1, -2, Deriv(method, solver, ExtremumTypes.MAXIMUM), 4);
+
+            // Near the minimum (15/11, -8/11, 2) a first step of 0.01 passes it: the line search looks both ways.
+            solver.SetFunction(new WithGradient(3, x => (x[0] - 1) * (x[0] - 1) + 3 * (x[1] + 0.5) * (x[1] + 0.5) + 2 * (x[2] - 2) * (x[2] - 2) + x[0] * x[1],
+                x => new[] { 2 * (x[0] - 1) + x[1], 6 * (x[1] + 0.5) + x[0], 4 * (x[2] - 2) }));
+            object[] arguments = { ExtremumTypes.MINIMUM, new double[] { -1, 1, 0 }, new AccelDerivBracketing(), new BrentDerivLocate(), 0.01, 1.6, 1e-9, 200, 1e-12 };
+            double[] found = (double[])typeof(MultiDimensionalSolver).GetMethod(method).Invoke(solver, arguments);
+            Assert.Equal(new[] { 15.0 / 11, -8.0 / 11, 2 }, found, (expected, actual) => Math.Abs(expected - actual) < 1e-3);
         }
 
         [Fact]

@@ -215,7 +215,7 @@ namespace PrireTec.COM.Math.Optimization.MultiDimensional
 
                     try
                     {
-                        rs = lineDerivOptimizeUnidir(m, p, gf, dir, N, br_alg, loc_alg, mindist, bparam, tol, maxiter);
+                        rs = lineDerivOptimizeBidir(m, p, gf, dir, N, br_alg, loc_alg, mindist, bparam, tol, maxiter);
                     }
                     catch (TooManyMultiDimensionalIterationsException exceptie_deriv)
                     {
